@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Switches fullscreen mode without changing resolution.
+/// </summary>
+[RequireComponent(typeof(Toggle))]
+public class FullscreenSettings : MonoBehaviour 
+{
+    private Toggle toggle;
+
+    private void Awake()
+    {
+        toggle = GetComponent<Toggle>();
+        // Read once in Awake, before OnEnable adds the listener, so this sync never calls
+        // SetResolution.
+        toggle.isOn = Screen.fullScreen;
+    }
+
+    private void OnEnable()
+    {
+        toggle.onValueChanged.AddListener(delegate
+        {
+            SetFullscreen();
+        });
+    }
+
+    private void OnDisable()
+    {
+        toggle.onValueChanged.RemoveListener(delegate
+        {
+            SetFullscreen();
+        });
+    }
+
+    private void SetFullscreen()
+    {
+        // The current width and height are kept; only the fullscreen flag comes from the toggle.
+        Resolution res = Screen.currentResolution;
+        Screen.SetResolution(res.width, res.height, toggle.isOn);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class OnCollisionDie : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    /// <summary>
+    /// Only while alive, touching any object not tagged Player kills the player.
+    /// </summary>
+    private void OnCollisionEnter(Collision c)
+    {
+        if(LocalGameManager.Singleton.playerState == LocalGameManager.PLAYER_STATE.ALIVE)
+        {
+            if (!c.gameObject.CompareTag("Player")) PlayerMovement.Singleton.Die();           
+
+        }
+
+    }
+}

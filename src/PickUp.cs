@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behavior of its own.
+/// </summary>
+public class PickUp : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Slider range 0..1 maps to shadow distance 0..200.
+/// </summary>
+public class ShadowDistanceSettings : MonoBehaviour
+{
+    private Slider slider;
+
+    private void Awake()
+    {
+        slider = GetComponent<Slider>();
+    }
+
+    private void OnEnable()
+    {
+        slider.onValueChanged.AddListener(delegate
+        {
+            SetShadowDistance();
+        });
+
+        // 150 shows as 0.75; since the listener is already added, a changed slider writes the
+        // distance straight back.
+        slider.value = QualitySettings.shadowDistance / 200f;
+    }
+
+    private void OnDisable()
+    {
+        slider.onValueChanged.RemoveListener(delegate
+        {
+            SetShadowDistance();
+        });
+    }
+
+    private void SetShadowDistance()
+    {
+        // The int cast truncates: 0.755 gives 151.
+        SettingsManager.Singleton.SetShadowDistance((int)(slider.value * 200));
+    }
+}
