@@ -204,7 +204,7 @@ public class AudioManager_02 : MonoBehaviour
         PlayScoreFeedback();
 
         // Factors must be computed before the volume and pitch that read them.
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.InRun)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             CalculateSpeedAndDiveFactors();
             CalculateYawFactor();
@@ -457,7 +457,7 @@ public class AudioManager_02 : MonoBehaviour
 
     private void PlayScoreFeedback()
     {
-        if (LocalGameManager.Singleton.playerState != LocalGameManager.PlayerState.InRun)
+        if (LocalGameManager.Singleton.playerState != LocalGameManager.PlayerState.Flying)
         {
             return;
         }
@@ -479,7 +479,7 @@ public class AudioManager_02 : MonoBehaviour
         // Plays only on frames that scored. Resetting the timer on play paces the ticks, and
         // unscored frames keep adding to the timer.
         if (score > 0 && scoreTimer >= scoreSpeed &&
-            LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.InRun) 
+            LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying) 
         {
             scoreTimer = 0;
             PlayOneShot(scoreFeedback.scoreSound, scoreAudioSource,

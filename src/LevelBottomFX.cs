@@ -164,7 +164,7 @@ public class LevelBottomFX : MonoBehaviour
     void ApplyLevelBottomEffect()
     {
         // First we check if the actual player is playing, or if he is only spectating via camera while being dededded
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PLAYER_STATE.ALIVE)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             // We calculate the amount of the overall effect 
             float effectAmount = CalculateTeleportEffectFactor(CalculatePlayerDistanceToLevelBottom(), CalculatePlayerHorizontalDistanceToCentre());

@@ -15,7 +15,7 @@ public class LevelBottomTrigger : MonoBehaviour
     {
         // The state check keeps the end from firing when the player is not racing, e.g. after the
         // run has already ended.
-        if (c.CompareTag("Player")&&LocalGameManager.Singleton.playerState==PlayerState.RACING)
+        if (c.CompareTag("Player")&&LocalGameManager.Singleton.playerState==LocalGameManager.PlayerState.Flying)
         {
             LocalGameManager.Singleton.OnEndPlaneEnter();
         }

@@ -283,7 +283,7 @@ public class LocalGameManager : MonoBehaviour
         if (!ZenModus) {
             AudioManager_02.Singleton.PlayOneShot(
                 AudioManager_02.Singleton.oneShotLibrary.comboComplete,
-                SettingsManager.Singleton.GetScoringVolume());
+                SettingsManager.Singleton.GetScoringVolume(), 1f);
         }
 
         //Steam Worship
@@ -405,7 +405,7 @@ public class LocalGameManager : MonoBehaviour
 
         AudioManager_02.Singleton.PlayOneShot(
             AudioManager_02.Singleton.oneShotLibrary.crashSound,
-            SettingsManager.Singleton.GetEffectsVolume());
+            SettingsManager.Singleton.GetEffectsVolume(), 1f);
 
         // deathCount is raised only at the end, so the first crash of a save takes this branch:
         // points are saved and the tutorial replaces the normal run end.
@@ -443,7 +443,7 @@ public class LocalGameManager : MonoBehaviour
 
         AudioManager_02.Singleton.PlayOneShot(
             AudioManager_02.Singleton.oneShotLibrary.runComplete,
-            SettingsManager.Singleton.GetEffectsVolume());
+            SettingsManager.Singleton.GetEffectsVolume(), 1f);
 
         // The combo is committed while the state is still Flying; after the next line
         // ComboComplete would return early.
@@ -486,7 +486,7 @@ public class LocalGameManager : MonoBehaviour
 
         AudioManager_02.Singleton.PlayOneShot(
             AudioManager_02.Singleton.oneShotLibrary.resetPlayer,
-            SettingsManager.Singleton.GetEffectsVolume());
+            SettingsManager.Singleton.GetEffectsVolume(), 1f);
 
         //prepare camera for next flight
         playerCamManager.enabled = true;
@@ -567,7 +567,7 @@ public class LocalGameManager : MonoBehaviour
         AudioManager_02.Singleton.PlayOneShot(
                AudioManager_02.Singleton.oneShotLibrary.portalSound,
                AudioManager_02.Singleton.portalAudioSource,
-               SettingsManager.Singleton.GetEffectsVolume());
+               SettingsManager.Singleton.GetEffectsVolume(), 1f);
 
         //save player transform offset
         Vector3 beforeGenerateOffset = player.transform.position - this.playerCamManager.transform.position;
@@ -612,7 +612,7 @@ public class LocalGameManager : MonoBehaviour
         AudioManager_02.Singleton.PlayOneShot(
                AudioManager_02.Singleton.oneShotLibrary.portalSound,
                AudioManager_02.Singleton.portalAudioSource,
-               SettingsManager.Singleton.GetEffectsVolume());
+               SettingsManager.Singleton.GetEffectsVolume(), 1f);
 
         //save player transform offset
         Vector3 beforeGenerateOffset = player.transform.position - this.playerCamManager.transform.position;

@@ -13,7 +13,7 @@ public class OnCollisionDie : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter(Collision c)
     {
-        if(LocalGameManager.Singleton.playerState == LocalGameManager.PLAYER_STATE.ALIVE)
+        if(LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             if (!c.gameObject.CompareTag("Player")) PlayerMovement.Singleton.Die();           
 

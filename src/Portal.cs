@@ -11,7 +11,7 @@ public class Portal : MonoBehaviour
         if(c.CompareTag("Player"))
         {
             // Only a living player earns the bonus.
-            if(LocalGameManager.Singleton.playerState == PlayerState.alive)
+            if(LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 LocalGameManager.Singleton.OnPortalEnter();
 

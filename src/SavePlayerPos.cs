@@ -22,7 +22,7 @@ public class SavePlayerPos : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.FLYING)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             ManageFlyingState();
         }

@@ -175,7 +175,7 @@ public class ScoreManager : MonoBehaviour
             {
                 // While the player is not alive, proximity neither scores nor advances combo time,
                 // but it also keeps comboTimer from growing.
-                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Alive)
+                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
                 {
                     comboTimer = 0;
                     comoboTimeSinceStart += Time.deltaTime;
@@ -188,7 +188,7 @@ public class ScoreManager : MonoBehaviour
 
                     //während wir immer den score loggen wir die aktuelle combo nur wenn man nicht mittendrin stirbt wo man noch nich durch einen trigger erinnert wird
                     // verhindert dass man einen score kriegt wenn man mittendrin stirbt
-                    if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Alive)
+                    if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
                     {
                         LocalGameManager.Singleton.SetCurrentComboScore(comboScore);
                     }
@@ -235,7 +235,7 @@ public class ScoreManager : MonoBehaviour
     // used to add the perfect combo time bonus
     private void ManageComboMultiplyer()
     {
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Alive)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             // Recomputed every frame, so increments from SetCurrentMultiplayer last only until the
             // next Update while alive.
@@ -316,7 +316,7 @@ public class ScoreManager : MonoBehaviour
 
     private void CalculateCurrentMultiplyer(float comboTime)
     {
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Alive)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             // secondsToFullMultiplyer must be non-zero; e.g. 3 s of combo with 6 s to full gives
             // 0.5 on the curve.

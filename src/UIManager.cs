@@ -557,7 +557,7 @@ public class UIManager : MonoBehaviour
         // Praises are checked every frame while Moving. A praise whose object is still a child of
         // this object is not spawned again and pays no second bonus, because the call paths look
         // up its name first.
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
 
             if (PlayerProximeter.Singleton.proximityAmount > ScoreManager.Singleton.praiseSettings.proximityAmountForHolyShit && PlayerProximeter.Singleton.CalculatePlayerSpeedValue() >ScoreManager.Singleton.praiseSettings.speedForholyShit)
@@ -1362,7 +1362,7 @@ public class UIManager : MonoBehaviour
         {
             // The timer advances only while Completed or Moving, so every other state freezes the
             // animation.
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }
@@ -1492,7 +1492,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }
@@ -1731,7 +1731,7 @@ public class UIManager : MonoBehaviour
             // loop.
             while (delayLoopTimer <= transitionDely)
             {
-                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
                 {
                     delayLoopTimer = delayLoopTimer + checkingFrequency; ;
                 }
@@ -1783,7 +1783,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }
@@ -1874,7 +1874,7 @@ public class UIManager : MonoBehaviour
 
             while (delayLoopTimer <= transitionDely)
             {
-                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
                 {
                     delayLoopTimer = delayLoopTimer + checkingFrequency; ;
                 }
@@ -1939,7 +1939,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }
@@ -2044,7 +2044,7 @@ public class UIManager : MonoBehaviour
 
             while (delayLoopTimer <= transitionDely)
             {
-                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+                if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
                 {
                     delayLoopTimer = delayLoopTimer + checkingFrequency; ;
                 }
@@ -2109,7 +2109,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }
@@ -2193,7 +2193,7 @@ public class UIManager : MonoBehaviour
         {
             // The timer advances only while Completed or Moving, so other states hold the color
             // change.
-            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Moving)
+            if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
                 timer = timer + Time.deltaTime;
             }

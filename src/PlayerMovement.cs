@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 [RequireComponent(typeof(Rigidbody))]
 [DisallowMultipleComponent]
-public class TempPlayerMovement : MonoBehaviour
+public class PlayerMovement : MonoBehaviour
 {
-    static TempPlayerMovement singleton;
+    static PlayerMovement singleton;
 
     [Header("Speed Settings:")]
     [Tooltip("Der Faktor, mit der der currentSpeed basierend auf der Neigung zum Boden steigt oder fällt.")]
@@ -51,8 +51,8 @@ public class TempPlayerMovement : MonoBehaviour
     private GameObject bodyParts;
 
     //Private floats needed to calculate rotation dynamically.
-    private float horizontalInput;
-    private float verticalInput;
+    public float horizontalInput;
+    public float verticalInput;
 
     public Rigidbody[] rb;
 
@@ -112,7 +112,7 @@ public class TempPlayerMovement : MonoBehaviour
 
     public velocityRange currentVelocityRange;
 
-    public static TempPlayerMovement Singleton
+    public static PlayerMovement Singleton
     {
         get
         {
@@ -154,8 +154,8 @@ public class TempPlayerMovement : MonoBehaviour
 
     void OnCollisionEnter()
     {
-        // Collisions only kill while the state is Playing.
-        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Playing)
+        // Collisions only kill while the state is Flying.
+        if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
         {
             Die();
         }
@@ -164,11 +164,11 @@ public class TempPlayerMovement : MonoBehaviour
     //Getting the Input.
     void GetInput()
     {
-        horizontalInput = Input.GetAxis("Horizontal");
-        verticalInput = Input.GetAxis("Vertical");
+        horizontalInput = Input.GetAxis("Horizontal") * SettingsManager.xAxisSensibility * (SettingsManager.xAxisInverted ? -1 : 1);
+        verticalInput = Input.GetAxis("Vertical") * SettingsManager.yAxisSensibility * (SettingsManager.yAxisInverted ? -1 : 1);
     }
 
-    //Runtime Funktionalität der TempPlayerMovement.
+    //Runtime Funktionalität der PlayerMovement.
     void Move()
     {
         // Gravity shrinks with speed: the scale is Clamp01(minGravityPercentage + InverseLerp(max,
@@ -273,7 +273,7 @@ public class TempPlayerMovement : MonoBehaviour
         }
     }
 
-    private void Die()
+    public void Die()
     {
         LocalGameManager.Singleton.OnPlayerDeath();
 
@@ -286,6 +286,15 @@ public class TempPlayerMovement : MonoBehaviour
         // Detached so the parts stop following the player; they are destroyed after 7 seconds.
         bodyParts.transform.parent = null;
         Destroy(bodyParts, 7);
+    }
+
+    public void SetPlayerRotation(Quaternion rotation)
+    {
+        transform.rotation = rotation;
+        foreach (Rigidbody t in rb)
+        {
+            t.rotation = rotation;
+        }
     }
 
     //Chehckt Min und Max Wert von der Velocity.
