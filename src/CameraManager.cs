@@ -50,12 +50,14 @@ public class CameraManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the saved camera positions and initializes the CameraController for the current player.
+    /// Clears the saved camera positions and initializes the CameraController for the current player;
+    /// it stays disabled in the scene until there is a player to follow.
     /// </summary>
     public void ResetCameraHistory()
     {
         SavePlayerPos.positionStack.Clear();
         CameraController.singleton.Initialize();
+        CameraController.singleton.enabled = true;
     }
 
     /// <summary>

@@ -819,6 +819,7 @@ public class LocalGameManager : MonoBehaviour
     /// </summary>
     void ActivateRunEndCanvas() {
         flightOverlaycanvas.SetActive(true);
+        progressUpdater.UpdateProgressUI();
     }
 
     #endregion

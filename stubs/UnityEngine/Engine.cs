@@ -17,11 +17,14 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccumulator;
 
-        /// <summary>A root object kept out of the scene: no callbacks or physics for it, its clones join the scene.</summary>
-        public static GameObject Prefab(string name)
+        /// <summary>A root object kept out of the scene (no callbacks or physics for it; its clones join the scene),
+        /// with these components; with RectTransform among them it is a UI prefab.</summary>
+        public static GameObject Prefab(string name, params Type[] components)
         {
-            GameObject go = new GameObject(name);
+            bool rect = Array.Exists(components, t => typeof(RectTransform).IsAssignableFrom(t));
+            GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.prefab = true;
+            foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) go.AddComponent(t);
             return go;
         }
 

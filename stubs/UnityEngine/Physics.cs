@@ -85,6 +85,8 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        /// <summary>Every layer but Ignore Raycast (2).</summary>
+        public const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -154,11 +156,11 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
-            return BoxCast(origin, Vector3.zero, direction, out hitInfo, Quaternion.identity, Mathf.Infinity, -1);
+            return BoxCast(origin, Vector3.zero, direction, out hitInfo, Quaternion.identity, Mathf.Infinity, DefaultRaycastLayers);
         }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity)
         {
-            return Cast(origin, direction, Vector3.zero, maxDistance, -1).ToArray();
+            return Cast(origin, direction, Vector3.zero, maxDistance, DefaultRaycastLayers).ToArray();
         }
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance, int layerMask)
         {

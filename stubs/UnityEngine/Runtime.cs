@@ -47,7 +47,8 @@ namespace UnityEngine
         /// <summary>Prints an exception once per place it comes from, as the console's collapse does.</summary>
         public static void LogException(Exception e)
         {
-            if (reported.Add(e.GetType() + e.StackTrace)) Console.WriteLine("Exception: " + e);
+            string where = e.StackTrace?.Split('\n')[0].Trim();
+            if (reported.Add(e.GetType() + where)) Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + where);
         }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
