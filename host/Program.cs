@@ -14,7 +14,7 @@ public static class Program
     public static void Main()
     {
         FlightScene.Load();
-        Console.WriteLine("Flight scene loaded. Commands: frames N, axis NAME VALUE, press NAME, select NAME, type TEXT, state, quit");
+        Console.WriteLine("Flight scene loaded. Commands: frames N, axis NAME VALUE, press NAME, select NAME, type TEXT, set VALUE, state, settings, quit");
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null)
         {
@@ -67,8 +67,12 @@ public static class Program
                 field.text = arg;
                 Frames(1);
                 return null;
+            case "set":
+                return FlightScene.SetSelected(arg);
             case "state":
                 return State();
+            case "settings":
+                return FlightScene.SettingsState();
             case "quit":
                 Application.Quit();
                 return null;
@@ -97,6 +101,6 @@ public static class Program
             game.playerState, game.ScoreThisRun, game.ScoreThisCombo, ScoreManager.Singleton.currentMultiplayer,
             save.progress.level, save.progress.points, save.highscore, save.bestCombo,
             WorldManager.currentWorld?.seed, LevelGenerator.Singleton.obstacles.Count, flight,
-            overlay == null ? "none" : overlay.name, header, selected == null ? "none" : selected.name);
+            overlay == null ? "none" : overlay.name, header, selected == null ? "none" : selected.name) + FlightScene.SlotsState();
     }
 }

@@ -72,7 +72,7 @@ public static partial class FlightScene
         });
 
         // ---- Steam (SteamManager first: SteamIntegration's Awake asks whether it is initialized) ----
-        Obj("SteamManager", root, typeof(SteamManager), typeof(SteamIntegration));
+        Obj("SteamManager", root, typeof(SteamManager), typeof(SteamIntegration), typeof(SteamAchievementResetter), typeof(SteamTest));
 
         // ---- Tutorials: the manager stays active, its canvas and panels start hidden ----
         GameObject tutorials = Obj("TutorialManager", root);
@@ -131,10 +131,12 @@ public static partial class FlightScene
         Add<SelectButtonOnEnable>(quitCheck, "firstButton", no.GetComponent<UnderlineOnSelect>());
         quitCheck.AddComponent<BackToBaseOverlay>();
         quitCheck.SetActive(false);
-        // Filled by later work (maps gallery, settings pages): empty screens for now.
+        // The maps screen (host/SceneMaps.cs) and the settings pages, hidden until opened.
         GameObject maps = Obj("Maps Screen", overlay);
+        BuildMaps(maps, overlayManager);
         maps.SetActive(false);
         GameObject overlaySettings = Obj("Settings Screen", overlay);
+        BuildSettings(overlaySettings, overlayManager.BackToOverlayBase);
         overlaySettings.SetActive(false);
 
         Set(overlayManager, "overlayButtons", overlayButtonsObject.GetComponent<OverlayButtons>(), "saveOverlay", maps,
@@ -154,14 +156,12 @@ public static partial class FlightScene
         MenuManager menuManager = menuCanvas.AddComponent<MenuManager>();
         Button play = MakeButton(buttons.transform, "Play", "PLAY", 600, manager.LoadFlight);
         Button openGallery = MakeButton(buttons.transform, "Gallery", "GALLERY", 500, menuManager.OpenGallery);
-        Button openSettings = MakeButton(buttons.transform, "Settings", "SETTINGS", 400, () =>
-        {
-            menuSettings.SetActive(true);
-            buttons.SetActive(false);
-        });
+        Button openSettings = MakeButton(buttons.transform, "Settings", "SETTINGS", 400, menuManager.OpenSettings);
         Button quit = MakeButton(buttons.transform, "Quit", "QUIT", 300, menuManager.Quit);
         Set(menuManager, "bPlay", play.gameObject, "bCollection", openGallery.gameObject, "bSettings", openSettings.gameObject,
-            "bQuit", quit.gameObject, "gallery", gallery, "buttonsparent", buttons);
+            "bQuit", quit.gameObject, "gallery", gallery, "settings", menuSettings, "buttonsparent", buttons);
+        BuildSettings(menuSettings, menuManager.BackToBaseLayer, menuManager);
+        BuildGallery(gallery, menuManager, overlayManager);
         Label(menu, "Highscore Label", "HIGHSCORE", 1500, 700);
         Label(menu, "Highscore", "0", 1500, 660).gameObject.AddComponent<UIHighscoreDisplay>();
         Label(menu, "Best Combo Label", "BEST COMBO", 1500, 600);
@@ -171,6 +171,8 @@ public static partial class FlightScene
         GameObject milestone = Obj("Milestone", menu, typeof(Slider), typeof(UIMilestoneSlider));
         milestone.transform.localPosition = V(1500, 420, 0);
         milestone.GetComponent<Slider>().interactable = false;
+        BuildRankDisplays(menu, progress.transform);
+        BuildMenuHelpers();
     }
 
     /// <summary>The in-flight score UI: run score, combo score by the player, multiplier, praises.</summary>

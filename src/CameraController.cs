@@ -112,6 +112,6 @@ public class CameraController : MonoBehaviour
     {
         // Rolls around the camera's view axis by a random angle from 0 to shakeAmount degrees,
         // always in the same direction.
-        camera.transform.Rotate(camera.transform.forward, Random.value * shakeAmount);
+        camera.transform.Rotate(Vector3.forward, Random.value * shakeAmount);
     }
 }

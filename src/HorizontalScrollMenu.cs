@@ -281,6 +281,9 @@ public class HorizontalScrollMenu : MonoBehaviour
     {
         // Saved worlds and slots share indexes, so focus names the world to remove.
         GlobalGameManager.currentSaveGame.savedWorlds.RemoveAt(focus);
+        // The last map gives way to an empty slot, as in a new save, so the slots are rebuilt.
+        if(GlobalGameManager.currentSaveGame.savedWorlds.Count < 1)
+            GlobalGameManager.currentSaveGame.savedWorlds.Add(null);
         InitializeWorldSlots();
         // Steps back so focus still names a slot after the list shrinks by one.
         if(focus > 0)

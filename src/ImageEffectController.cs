@@ -44,6 +44,7 @@ public class ImageEffectController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (PlayerMovement.Singleton == null) return;
         clampBloomFactor();
         CalculateBloomThresholdFactor();
         SetBloomExposure();
@@ -111,6 +112,6 @@ public class ImageEffectController : MonoBehaviour
     /// </summary>
     public void SetBloomExposure()
     {
-        CameraManager.singelton.mainCamera.mainCameraReference.GetComponent<BloomOptimized>().threshold = Mathf.Lerp(bloomEffectParameter.thresholdInShadows, bloomEffectParameter.thresholdInLight, 1.0f-(PlayerProximeter.Singleton.proximityAmount));
+        CameraManager.singelton.mainCamera.mainCameraReference.GetComponent<BloomOptimized>().threshold = Mathf.Lerp(bloomEffectParameter.thresholdInShadows, bloomEffectParameter.thresholdInLight, Mathf.Min(bloomThresholdFactor, 1.0f-(PlayerProximeter.Singleton.proximityAmount)));
     }
 }

@@ -965,6 +965,9 @@ public class LocalGameManager : MonoBehaviour
 
         //Set Time Scale To One.
         Time.timeScale = 1;
+
+        //Menu overlay activate.
+        menuOverlayCanvas.SetActive(true);
     }
 
 

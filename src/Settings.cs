@@ -41,6 +41,10 @@ public class Settings : MonoBehaviour
     }
 
     private CurrentSettings actualValues;
+    // The colour last written and the brightness the ambient light had before it, which additive
+    // mode adds to; a colour set by anything else becomes the new base.
+    private Color writtenAmbient;
+    private float baseAmbientValue;
 
     /// <summary>
     /// Runs every frame, so inspector edits to floatParamteres apply immediately.
@@ -87,6 +91,7 @@ public class Settings : MonoBehaviour
     public void SaveChangesAllSettings()
     {
         Color color = RenderSettings.ambientLight;
+        if (color != writtenAmbient) baseAmbientValue = Utility.ColorToColorHSV(color).value;
 
         float light = 1;
         switch (ambientLightCalculation)
@@ -96,12 +101,13 @@ public class Settings : MonoBehaviour
                 light = Mathf.Clamp01(actualValues.ambientLight);
                 break;
             case AmbientCalculation.additiv:
-                // Additive mode adds the parameter to the current brightness, clamped to 0..1.
-                light = Mathf.Clamp01(actualValues.ambientLight + Utility.ColorToColorHSV(color).value);
+                // Additive mode adds the parameter to the base brightness, clamped to 0..1.
+                light = Mathf.Clamp01(actualValues.ambientLight + baseAmbientValue);
                 break;
         }
 
         RenderSettings.ambientLight = Color.HSVToRGB(Utility.ColorToColorHSV(color).hue, Utility.ColorToColorHSV(color).saturation, light);
+        writtenAmbient = RenderSettings.ambientLight;
     }
 
 

@@ -35,7 +35,7 @@ public class ShadowDistanceSettings : MonoBehaviour
 
     private void SetShadowDistance()
     {
-        // The int cast truncates: 0.755 gives 151.
-        SettingsManager.Singleton.SetShadowDistance((int)(slider.value * 200));
+        // Rounded, so a stored distance shown as slider / 200 comes back the same: 0.755 gives 151.
+        SettingsManager.Singleton.SetShadowDistance(Mathf.RoundToInt(slider.value * 200));
     }
 }

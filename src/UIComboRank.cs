@@ -13,9 +13,8 @@ public class UIComboRank : MonoBehaviour
 
     private void Update()
     {
-        // Shows no rank when the online highscore is 4 or less; the check reads the highscore
-        // entry, not the combo entry.
-        if (SteamIntegration.Singleton.currentHighscoreEntry.m_nScore <= 4 || !SteamManager.Initialized)
+        // Shows no rank when the online combo is 4 or less.
+        if (SteamIntegration.Singleton.currentComboEntry.m_nScore <= 4 || !SteamManager.Initialized)
         {
             rank.text = "NO ONLINE RANK";
         }

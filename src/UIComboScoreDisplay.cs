@@ -13,9 +13,8 @@ public class UIComboScoreDisplay : MonoBehaviour
 
     private void Update()
     {
-        // Falls back to the local best combo when offline or when the online highscore is 4 or
-        // less.
-        if (SteamIntegration.Singleton.currentHighscoreEntry.m_nScore <= 4 || !SteamManager.Initialized)
+        // Falls back to the local best combo when offline or when the online combo is 4 or less.
+        if (SteamIntegration.Singleton.currentComboEntry.m_nScore <= 4 || !SteamManager.Initialized)
         {
             combo.text = GlobalGameManager.currentSaveGame.bestCombo.ToString();
         }

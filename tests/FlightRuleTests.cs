@@ -7,7 +7,8 @@ public class FlightRuleTests
     [Fact]
     public void AComboCommitsOnlyAfterTheQuietSeconds_AndOnlyWhileFlying()
     {
-        Scene.Load();
+        // A fixed world: with none, the save picks one of its seeds by the random state earlier tests left.
+        Scene.Load(new World(1111));
         Scene.Play();
         GameObject wall = Scene.Block(Scene.Player.transform.position + new Vector3(3f, 0f, 50f), new Vector3(1f, 60f, 120f));
         Scene.Wait(1f);

@@ -115,7 +115,9 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static Color ambientLight, ambientSkyColor, fogColor;
+        public static Color ambientSkyColor, fogColor;
+        /// <summary>The flat ambient colour: the same value as the sky ambient colour.</summary>
+        public static Color ambientLight { get { return ambientSkyColor; } set { ambientSkyColor = value; } }
         public static Material skybox;
     }
 

@@ -76,12 +76,14 @@ namespace UnityEngine.UI
         public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
         public float minValue { get { return min; } set { if (value == min) return; min = value; this.value = current; } }
         public float maxValue { get { return max; } set { if (value == max) return; max = value; this.value = current; } }
+        /// <summary>Values are rounded to whole numbers.</summary>
+        public bool wholeNumbers { get; set; }
         public float value
         {
             get { return current; }
             set
             {
-                float v = Mathf.Clamp(value, min, max);
+                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, min, max);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
