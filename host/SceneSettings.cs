@@ -1,7 +1,7 @@
 // The settings screens, built into the two "Settings Screen" objects (under the main menu and under
 // the flight overlay): an overview with a button per page, and the video, gameplay, audio and
 // reset-save pages with the controls their setting components need. MenuBack on a page returns to
-// the overview (BackToSettingsOverlay), on the overview to the menu or overlay (BackToBaseOverlay).
+// the overview (BackToSettingsOverlay), on the overlay's overview to the overlay (BackToBaseOverlay).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static partial class FlightScene
 {
     /// <summary>Fills screen; back leaves the overview (menu: its MenuManager, else the flight overlay).</summary>
-    static void BuildSettings(GameObject screen, UnityAction back, MenuManager menu = null)
+    static void BuildSettings(GameObject screen, UnityAction back)
     {
         Transform t = screen.transform;
         SettingController controller = screen.AddComponent<SettingController>();
@@ -20,7 +20,8 @@ public static partial class FlightScene
         // Built before the pages: the overview's MenuBack handler then runs ahead of the pages' in a
         // frame, so one press takes one step back.
         GameObject overview = Obj("Overview", t);
-        Add<BackToBaseOverlay>(overview, "menu", menu);
+        // MenuBack on the overview goes back to the flight overlay; in the main menu its Back button does.
+        if (screen.GetComponentInParent<OverlayManager>() != null) overview.AddComponent<BackToBaseOverlay>();
         Button video = MakeButton(overview.transform, "Video", "VIDEO", 700, controller.ToVideoSettings);
         MakeButton(overview.transform, "Gameplay", "GAMEPLAY", 600, controller.ToGameplaySettings);
         MakeButton(overview.transform, "Audio", "AUDIO", 500, controller.ToAudioSettings);

@@ -156,11 +156,12 @@ public static partial class FlightScene
         MenuManager menuManager = menuCanvas.AddComponent<MenuManager>();
         Button play = MakeButton(buttons.transform, "Play", "PLAY", 600, manager.LoadFlight);
         Button openGallery = MakeButton(buttons.transform, "Gallery", "GALLERY", 500, menuManager.OpenGallery);
-        Button openSettings = MakeButton(buttons.transform, "Settings", "SETTINGS", 400, menuManager.OpenSettings);
+        // MenuManager has no settings call: the button shows the screen as the gallery's does.
+        Button openSettings = MakeButton(buttons.transform, "Settings", "SETTINGS", 400, () => { menuSettings.SetActive(true); buttons.SetActive(false); });
         Button quit = MakeButton(buttons.transform, "Quit", "QUIT", 300, menuManager.Quit);
         Set(menuManager, "bPlay", play.gameObject, "bCollection", openGallery.gameObject, "bSettings", openSettings.gameObject,
-            "bQuit", quit.gameObject, "gallery", gallery, "settings", menuSettings, "buttonsparent", buttons);
-        BuildSettings(menuSettings, menuManager.BackToBaseLayer, menuManager);
+            "bQuit", quit.gameObject, "gallery", gallery, "buttonsparent", buttons);
+        BuildSettings(menuSettings, () => { menuSettings.SetActive(false); menuManager.BackToBaseLayer(); });
         BuildGallery(gallery, menuManager, overlayManager);
         Label(menu, "Highscore Label", "HIGHSCORE", 1500, 700);
         Label(menu, "Highscore", "0", 1500, 660).gameObject.AddComponent<UIHighscoreDisplay>();

@@ -9,7 +9,6 @@ public class MenuManager : MonoBehaviour
     public GameObject bQuit;
     
     public GameObject gallery;
-    public GameObject settings;
     public GameObject buttonsparent;
 
     private void OnEnable()
@@ -27,16 +26,9 @@ public class MenuManager : MonoBehaviour
         buttonsparent.SetActive(false);
     }
 
-    public void OpenSettings()
-    {
-        settings.SetActive(true);
-        buttonsparent.SetActive(false);
-    }
-
     public void BackToBaseLayer()
     {
         gallery.SetActive(false);
-        settings.SetActive(false);
         buttonsparent.SetActive(true);
 
         bPlay.GetComponent<UnderlineOnSelect>().OnSelect(new BaseEventData(EventSystem.current));

@@ -46,7 +46,7 @@ public class MenuTests
         Assert.True(Underlined("Video"));
         Scene.Run("press Submit", "frames 1");
         Assert.Equal("Resolution", Selected.name);
-        Scene.Run("press MenuBack", "frames 1", "press MenuBack", "frames 1");
+        Scene.Run("press MenuBack", "frames 1", "select Back", "press Submit", "frames 1");
         Assert.Equal("Play", Selected.name);
         Scene.Run("select Quit", "press Submit");
         Assert.True(Application.isQuitting);

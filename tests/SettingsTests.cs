@@ -64,7 +64,7 @@ public class SettingsTests : IDisposable
         Assert.Equal("Overview", Page);
         Assert.Equal(0, Scene.SavedGame().highscore);
 
-        Scene.Run("press MenuBack");
+        Scene.Run("select Back", "press Submit");
         Assert.Equal("none", Page);
         Assert.Equal("Main Menu \"MAIN MENU\"", Scene.Overlay);
         Scene.Play();

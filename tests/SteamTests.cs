@@ -127,7 +127,7 @@ public class SteamTests
                 Online.Load();
                 Scene.Run("select Settings", "press Submit", "select Gameplay", "press Submit", "select Zen Mode", "press Submit");
                 Assert.True(Unlocked("ACH_MONK"));
-                Scene.Run("press MenuBack", "press MenuBack");
+                Scene.Run("press MenuBack", "select Back", "press Submit");
             }
             finally { SettingsManager.zenMode = zenMode; }
 
