@@ -56,7 +56,7 @@ public static class Program
                 Frames(1);
                 return null;
             case "select":
-                GameObject target = Engine.AllGameObjects().FirstOrDefault(g => g.name == arg && g.activeInHierarchy);
+                GameObject target = GameObject.Find(arg);
                 if (target == null) return "No active object named " + arg;
                 EventSystem.current.SetSelectedGameObject(target);
                 Frames(1);

@@ -55,22 +55,17 @@ namespace UnityEngine
         /// <summary>Runs one frame of deltaTime seconds (before timeScale).</summary>
         public static void Frame(float deltaTime)
         {
-            Time.unscaledDeltaTime = deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
-            Time.unscaledTime += deltaTime;
             RunStarts();
             fixedAccumulator += deltaTime * Time.timeScale;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             RunStarts();
             Broadcast("Update");
             RunInvokes();
@@ -172,7 +167,7 @@ namespace UnityEngine
                     else if (b.awoken && b.enabled)
                     {
                         Send(b, "OnDisable");
-                        if (b is MonoBehaviour mb) StopCoroutines(mb, null);
+                        if (b is MonoBehaviour mb) StopCoroutines(mb);
                     }
                 }
         }
@@ -237,7 +232,6 @@ namespace UnityEngine
 
         // ---- Invoke ----
         internal static void Invoke(MonoBehaviour target, string method, float delay) { invokes.Add((target, method, Time.time + delay)); }
-        internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(i => i.target == target && (method == null || i.method == method)); }
         static void RunInvokes()
         {
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
@@ -250,16 +244,16 @@ namespace UnityEngine
         // ---- Coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, routine = routine };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (routine == null || c.routine == routine))) co.done = true;
+            foreach (Coroutine co in coroutines.Where(c => c.owner == owner)) co.done = true;
             coroutines.RemoveAll(c => c.done);
         }
 
@@ -269,7 +263,6 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (w is WaitForSeconds) return Time.time >= co.resumeAt;
-            if (w is WaitForSecondsRealtime) return Time.unscaledTime >= co.resumeAt;
             if (w is Coroutine inner) return inner.done;
             return true;
         }
@@ -296,7 +289,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitFor = y;
                 if (y is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.unscaledTime + wr.seconds;
                 return;
             }
             co.done = true;

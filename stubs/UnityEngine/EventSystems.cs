@@ -61,7 +61,6 @@ namespace UnityEngine.EventSystems
         public string horizontalAxis { get; set; } = "Horizontal";
         public string verticalAxis { get; set; } = "Vertical";
         public string submitButton { get; set; } = "Submit";
-        public string cancelButton { get; set; } = "Cancel";
 
         void Update()
         {

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public struct LayerMask
     {
         public int value;
@@ -34,12 +32,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Vector3 center = Vector3.zero, size = Vector3.one;
+        public Vector3 size = Vector3.one;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         internal bool Active { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
         internal Vector3 Min { get { return Mid - Half; } }
         internal Vector3 Max { get { return Mid + Half; } }
-        Vector3 Mid { get { return transform.TransformPoint(center); } }
+        Vector3 Mid { get { return transform.position; } }
         Vector3 Half
         {
             get { Vector3 s = Vector3.Scale(transform.lossyScale, size) * 0.5f; return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); }
@@ -51,25 +49,19 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
-        public bool useGravity = true, isKinematic;
+        public float drag, angularDrag = 0.05f;
+        public bool useGravity = true;
+        const float maxAngularVelocity = 7f;
         Vector3 force, torque;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            if (mode == ForceMode.Force) force += f / mass;
-            else if (mode == ForceMode.Acceleration) force += f;
-            else if (mode == ForceMode.Impulse) velocity += f / mass;
-            else velocity += f;
-        }
-        public void AddTorque(Vector3 t) { torque += t / mass; }
+        // A mass of 1: a force is the acceleration it gives.
+        public void AddForce(Vector3 f) { force += f; }
+        public void AddTorque(Vector3 t) { torque += t; }
 
         internal void Integrate(float dt)
         {
-            if (isKinematic) { force = torque = Vector3.zero; return; }
             velocity += (force + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity += torque * dt;

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f;
+        public float fieldOfView = 60f;
         public Color backgroundColor;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -72,7 +72,6 @@ namespace UnityEngine
         public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public void SetTexture(int id, Texture value) { SetTexture(Shader.NameOf(id), value); }
-        public Texture GetTexture(string name) { return properties.TryGetValue(name, out object v) ? (Texture)v : null; }
     }
 
     public enum TextureWrapMode { Repeat, Clamp }
@@ -110,11 +109,10 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
         public Color startColor = Color.white;
         public MainModule main { get { return new MainModule(this); } }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void Clear() { }
         public struct MainModule
         {
@@ -124,7 +122,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
     public class Canvas : Behaviour { public RenderMode renderMode; }
 
     public class AudioClip : Object { }
@@ -134,12 +132,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
         /// <summary>The last one-shot: its clip and volume scale.</summary>
         public AudioClip lastOneShot;
         public float lastOneShotVolume;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; lastOneShotVolume = volumeScale; }
     }

@@ -8,17 +8,16 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime, time, fixedTime, unscaledDeltaTime, unscaledTime, realtimeSinceStartup;
+        public static float deltaTime, time;
         public static float timeScale = 1f, fixedDeltaTime = 0.02f;
-        public static int frameCount;
         internal static void Reset()
         {
-            deltaTime = time = fixedTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = 0f;
-            timeScale = 1f; frameCount = 0;
+            deltaTime = time = 0f;
+            timeScale = 1f;
         }
     }
 
-    public enum KeyCode { None, N, R, Escape, Space, Return }
+    public enum KeyCode { None, N, R }
 
     /// <summary>The device stand-in: the host holds axis values and presses buttons or keys for one frame.</summary>
     public static class Input
@@ -41,7 +40,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         static readonly HashSet<string> reported = new HashSet<string>();
         /// <summary>Prints an exception once per place it comes from, as the console's collapse does.</summary>
@@ -98,7 +96,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
     public static class Cursor
     {
         public static bool visible = true;

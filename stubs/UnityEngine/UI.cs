@@ -42,7 +42,7 @@ namespace UnityEngine.UI
             Vector3 here = transform.position;
             Selectable best = null;
             float bestDistance = float.MaxValue;
-            foreach (Selectable s in FindObjectsOfType<Selectable>())
+            foreach (Selectable s in Engine.FindObjectsOfType<Selectable>())
             {
                 Vector3 d = s.transform.position - here;
                 if (s == this || !s.usable || d.y >= 0f || d.sqrMagnitude >= bestDistance) continue;
