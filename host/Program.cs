@@ -18,7 +18,10 @@ public static class Program
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null)
         {
-            string output = Execute(line);
+            string output;
+            try { output = Execute(line); }
+            catch (FormatException) { output = "Not a number in: " + line; }
+            catch (IndexOutOfRangeException) { output = "Missing a value in: " + line; }
             if (output != null) Console.WriteLine(output);
         }
         Quit();
