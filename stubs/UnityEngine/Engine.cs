@@ -125,11 +125,6 @@ namespace UnityEngine
             }
         }
 
-        internal static object Call(Component target, string method)
-        {
-            return Method(target.GetType(), method)?.Invoke(target, null);
-        }
-
         internal static void SendToObject(GameObject go, string message, object argument)
         {
             foreach (Component c in go.components.ToList())
