@@ -16,6 +16,8 @@ static class Scene
         SaveDir = Directory.CreateTempSubdirectory("flight").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
         WorldManager.currentWorld = world;
+        // The first worlds take fixed seeds drawn by Random: the same for every test, whatever ran before.
+        UnityEngine.Random.InitState(0);
         FlightScene.Load();
         GlobalGameManager.currentSaveGame = new SaveGame();
         Program.Frames(2);
