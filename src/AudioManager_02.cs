@@ -372,14 +372,14 @@ public class AudioManager_02 : MonoBehaviour
     }
 
     /// <summary>
-    /// The volume is taken only from the wind slider through mixerVolumeCurve. The passed
-    /// additional volume does not change the result.
+    /// The wind slider's volume through mixerVolumeCurve, from the default wind volume up by the
+    /// additional volume of speed and dive.
     /// </summary>
     private void ApplyWindVolume(float additionalWindVolume)
     {
         windMixer.SetFloat("volume", 
             mixerVolumeCurve.Evaluate(
-                SettingsManager.Singleton.GetWindVolume()));
+                SettingsManager.Singleton.GetWindVolume()) + speedFeedback.defaultWindVolume + additionalWindVolume);
     }
     /// <summary>
     /// Moves the mixer pitch toward the target by at most smoothingSpeed per second and clamps it

@@ -580,14 +580,13 @@ public static class ColorGenerator
 
     /// <summary>
     /// Blits the texture through the colour material with the first four palette colours, so the
-    /// palette needs at least four entries. The render texture gets the source height as its width
-    /// and the width as its height.
+    /// palette needs at least four entries. The render texture has the source's width and height.
     /// </summary>
     public static RenderTexture ColorizeTexture(Texture2D originalTexture, bool isTopTexture)
     {
         Texture2D sourceTexture = originalTexture;
 
-        RenderTexture rTex = new RenderTexture(sourceTexture.height, sourceTexture.width, 16);
+        RenderTexture rTex = new RenderTexture(sourceTexture.width, sourceTexture.height, 16);
 
         float tintStrength = 0;
 

@@ -99,8 +99,8 @@ public class LevelBottomFX : MonoBehaviour
     float CalculatePlayerDistanceToLevelBottom()
     {
         playerY = gameObject.transform.position.y;
-        // Absolute value, so being below the plane also counts as nearing it.
-        distanceToBottom = Mathf.Abs(levelBottomY - playerY);
+        // Below the plane counts as on it, so a fall past it between two frames still hands over.
+        distanceToBottom = Mathf.Max(0f, playerY - levelBottomY);
 
         return distanceToBottom;
     }

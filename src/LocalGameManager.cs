@@ -503,6 +503,7 @@ public class LocalGameManager : MonoBehaviour
         ScoreManager.Singleton.ResetMultiplyer();
         scoreThisCombo = 0;
         scoreThisRun = 0;
+        bestComboThisRun = 0;
         UIManager.Singleton.UpdateCurrentScore(scoreThisRun);
 
         socloseThisRun = false;

@@ -46,8 +46,8 @@ public static class StringToSeed
             // Int32.MaxValue.
             if (stream != string.Empty)
             {
-                int seedRest = Int32.MaxValue - seed;
-                if (seedRest > Int32.Parse(stream))
+                int seedRest = Int32.MaxValue - Int32.Parse(stream);
+                if (seedRest > seed)
                 {
                     seed += Int32.Parse(stream);
                 }

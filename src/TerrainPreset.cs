@@ -199,7 +199,9 @@ public class TerrainPreset : MonoBehaviour
         if (probe.ereaserSettings.isSafetyEraser)
         {
             Transform spawnTransform = LocalGameManager.Singleton.playerSpawnPosition;
-            RaycastHit[] hitscan = Physics.RaycastAll(spawnTransform.position, spawnTransform.forward, probe.ereaserSettings.length);
+            // Per the tooltip, a length of 0 means unlimited rays.
+            float length = probe.ereaserSettings.length == 0 ? Mathf.Infinity : probe.ereaserSettings.length;
+            RaycastHit[] hitscan = Physics.RaycastAll(spawnTransform.position, spawnTransform.forward, length);
 
             foreach (RaycastHit hit in hitscan)
             {
@@ -212,7 +214,7 @@ public class TerrainPreset : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hitscan2 = Physics.RaycastAll(spawnTransform.position, Vector3.down, probe.ereaserSettings.length);
+            RaycastHit[] hitscan2 = Physics.RaycastAll(spawnTransform.position, Vector3.down, length);
             foreach (RaycastHit hit in hitscan2)
             {
                 if (hit.collider != null && hit.collider.gameObject.GetComponent<MeshRenderer>() != null && hit.collider.tag != "Player")
@@ -222,7 +224,7 @@ public class TerrainPreset : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hitscan3 = Physics.RaycastAll(spawnTransform.position, (Vector3.down + spawnTransform.forward).normalized, probe.ereaserSettings.length);
+            RaycastHit[] hitscan3 = Physics.RaycastAll(spawnTransform.position, (Vector3.down + spawnTransform.forward).normalized, length);
             foreach (RaycastHit hit in hitscan3)
             {
                 if (hit.collider != null && hit.collider.gameObject.GetComponent<MeshRenderer>() != null && hit.collider.tag != "Player")
@@ -232,7 +234,7 @@ public class TerrainPreset : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hitscan4 = Physics.RaycastAll(spawnTransform.position, (Vector3.up + spawnTransform.forward).normalized, probe.ereaserSettings.length);
+            RaycastHit[] hitscan4 = Physics.RaycastAll(spawnTransform.position, (Vector3.up + spawnTransform.forward).normalized, length);
             foreach (RaycastHit hit in hitscan4)
             {
                 if (hit.collider != null && hit.collider.gameObject.GetComponent<MeshRenderer>() != null && hit.collider.tag != "Player")
@@ -242,7 +244,7 @@ public class TerrainPreset : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hitscan5 = Physics.RaycastAll(spawnTransform.position, (new Vector3(0f,0.5f,0f) + spawnTransform.forward).normalized, probe.ereaserSettings.length);
+            RaycastHit[] hitscan5 = Physics.RaycastAll(spawnTransform.position, (new Vector3(0f,0.5f,0f) + spawnTransform.forward).normalized, length);
             foreach (RaycastHit hit in hitscan5)
             {
                 if (hit.collider != null && hit.collider.gameObject.GetComponent<MeshRenderer>() != null && hit.collider.tag != "Player")
@@ -254,7 +256,7 @@ public class TerrainPreset : MonoBehaviour
         }
         else
         {
-            spawnVector = LocalGameManager.Singleton.playerSpawnPosition.position;
+            spawnVector = GetPositionFromPositionConstraints(probe.ereaserSettings.positionConstraints);
     
             Vector3 rayDirection;
             if (probe.ereaserSettings.lockRayDirection)

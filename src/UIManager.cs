@@ -1100,9 +1100,10 @@ public class UIManager : MonoBehaviour
             buffer = buffer + "\n+" + bonousOnScore.ToString();
         }
 
-        // Sound and bonus are granted only when no object with this name exists. A condition held
-        // for many frames therefore pays out once per appearance.
-        if (Singleton.gameObject.transform.Find(buffer) == null)
+        // Sound and bonus are granted only when no object with the name it is shown under (empty
+        // in zen mode) exists. A condition held for many frames therefore pays out once per
+        // appearance.
+        if (Singleton.gameObject.transform.Find(LocalGameManager.Singleton.ZenModus ? string.Empty : buffer) == null)
         {
             if(LocalGameManager.Singleton.ZenModus == false)
             {
@@ -1179,6 +1180,7 @@ public class UIManager : MonoBehaviour
             prais.startingColor = ColorGenerator.GetRandomColorWithinColorScheme(WorldManager.currentWorld.ColorScheme);
         }
         prais.endColor = new Color(prais.startingColor.r, prais.startingColor.g, prais.startingColor.b, 0);
+        prais.transitionDely = delayAmount;
         
         if(LocalGameManager.Singleton.ZenModus)
         {
@@ -1216,6 +1218,7 @@ public class UIManager : MonoBehaviour
             prais.startingColor = ColorGenerator.GetRandomColorWithinColorScheme(WorldManager.currentWorld.ColorScheme);
         }
         prais.endColor = new Color(prais.startingColor.r, prais.startingColor.g, prais.startingColor.b, 0);
+        prais.transitionDely = delayAmount;
         
         if(LocalGameManager.Singleton.ZenModus)
         {

@@ -20,6 +20,9 @@ public class FlightTests
         Assert.Equal(first, Scene.ObstaclePositions());
         Scene.Load(new World(43));
         Assert.NotEqual(first, Scene.ObstaclePositions());
+
+        RenderTexture colorized = ColorGenerator.ColorizeTexture(new Texture2D(64, 32), false);
+        Assert.Equal((64, 32), (colorized.width, colorized.height));
     }
 
     [Fact]
@@ -44,6 +47,12 @@ public class FlightTests
         Assert.True(Scene.Player.transform.position.x > start.x + 1f);
         Assert.True(Scene.Player.transform.position.z > start.z + 1f);
         Assert.True(Scene.Player.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+
+        // The wind grows louder in a dive.
+        float Wind() { return float.Parse(Scene.Run("settings").Split(" wind ")[1].Split(' ')[0]); }
+        float level = Wind();
+        Scene.Run("axis Vertical 1", "frames 60");
+        Assert.True(Wind() > level + 3f);
     }
 
     [Fact]
@@ -61,6 +70,14 @@ public class FlightTests
         Scene.Wait(3f);
         Assert.True(Scene.Game.ScoreThisRun > 0);
         Assert.Equal(0, Scene.Game.ScoreThisCombo);
+
+        // In zen mode a praise pays its bonus once while it shows, however long its condition holds.
+        Scene.Game.ZenModus = true;
+        int run = Scene.Game.ScoreThisRun;
+        UIManager.Singleton.CallAPraisText("AWESOME", 0f, 250f, null, true, false, true);
+        Scene.Run("frames 1");
+        UIManager.Singleton.CallAPraisText("AWESOME", 0f, 250f, null, true, false, true);
+        Assert.Equal(run + 250, Scene.Game.ScoreThisRun);
     }
 
     [Fact]
@@ -110,6 +127,12 @@ public class FlightTests
 
         seed = WorldManager.currentWorld.seed;
         Scene.Player.transform.position = new Vector3(500f, 60f, 0f);
+        Scene.Run("frames 2");
+        Assert.NotEqual(seed, WorldManager.currentWorld.seed);
+
+        // A fall past the plane between two frames hands over too.
+        seed = WorldManager.currentWorld.seed;
+        Scene.Player.transform.position = new Vector3(0f, -10f, 0f);
         Scene.Run("frames 2");
         Assert.NotEqual(seed, WorldManager.currentWorld.seed);
     }

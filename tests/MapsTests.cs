@@ -249,6 +249,7 @@ public class MapsTests
         LoadSaveFromFile();
         Assert.Equal(0, GlobalGameManager.currentSaveGame.highscore);
         Assert.Equal(new World[] { null }, Scene.SavedGame().savedWorlds);
+        Assert.Equal("not a save game", File.ReadAllText(Path.Combine(Scene.SaveDir, "saveGame.gd.bak")));
     }
 
     [Fact]

@@ -11,8 +11,8 @@ public class RuleTests
         Assert.Equal(-7, StringToSeed.returnSeed("-7"));
         // "abc" is 97 98 99: joined to 979899 and folded below zero.
         Assert.Equal(979899 - int.MaxValue, StringToSeed.returnSeed("abc"));
-        // A leftover byte goes in too: "abcd" takes 100 off (MaxValue - seed overflows).
-        Assert.Equal(979899 - int.MaxValue - 100, StringToSeed.returnSeed("abcd"));
+        // A leftover byte is added too: "abcd" adds 100.
+        Assert.Equal(979899 - int.MaxValue + 100, StringToSeed.returnSeed("abcd"));
         Assert.Equal(0, StringToSeed.returnSeed(""));
     }
 
