@@ -9,6 +9,8 @@ public class AxisInvertionSetting : MonoBehaviour
 {
     public Axis axis;
     private Toggle toggle;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<bool> onValueChangedAction;
 
     public enum Axis
     {
@@ -18,6 +20,7 @@ public class AxisInvertionSetting : MonoBehaviour
     private void Awake()
     {
         toggle = GetComponent<Toggle>();
+        onValueChangedAction = delegate { SetAxisInvert(); };
     }
 
     /// <summary>
@@ -34,18 +37,12 @@ public class AxisInvertionSetting : MonoBehaviour
         {
             toggle.isOn = SettingsManager.yAxisInverted;
         }
-        toggle.onValueChanged.AddListener(delegate
-        {
-            SetAxisInvert();
-        });
+        toggle.onValueChanged.AddListener(onValueChangedAction);
     }
 
     private void OnDisable()
     {
-        toggle.onValueChanged.RemoveListener(delegate
-        {
-            SetAxisInvert();
-        });
+        toggle.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetAxisInvert()

@@ -9,6 +9,8 @@ public class AxisSensitivitySetting : MonoBehaviour
 {
     public Axis axis;
     private Slider slider;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<float> onValueChangedAction;
 
     public enum Axis
     {
@@ -18,6 +20,7 @@ public class AxisSensitivitySetting : MonoBehaviour
     private void Awake()
     {
         slider = GetComponent<Slider>();
+        onValueChangedAction = delegate { SetAxisSensibility(); };
     }
 
     /// <summary>
@@ -26,10 +29,7 @@ public class AxisSensitivitySetting : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        slider.onValueChanged.AddListener(delegate
-        {
-            SetAxisSensibility();
-        });
+        slider.onValueChanged.AddListener(onValueChangedAction);
 
         if (axis == Axis.XAxis)
         {
@@ -43,10 +43,7 @@ public class AxisSensitivitySetting : MonoBehaviour
 
     private void OnDisable()
     {
-        slider.onValueChanged.RemoveListener(delegate
-        {
-            SetAxisSensibility();
-        });
+        slider.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     /// <summary>

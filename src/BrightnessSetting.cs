@@ -8,10 +8,13 @@ using UnityEngine.UI;
 public class BrightnessSetting : MonoBehaviour
 {
     private Slider slider;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<float> onValueChangedAction;
 
     private void Awake()
     {
         slider = GetComponent<Slider>();
+        onValueChangedAction = delegate { SetShadowDistance(); };
     }
 
     /// <summary>
@@ -20,20 +23,14 @@ public class BrightnessSetting : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        slider.onValueChanged.AddListener(delegate
-        {
-            SetShadowDistance();
-        });
+        slider.onValueChanged.AddListener(onValueChangedAction);
 
         slider.value = SettingsManager.Singleton.GetBrightness();
     }
 
     private void OnDisable()
     {
-        slider.onValueChanged.RemoveListener(delegate
-        {
-            SetShadowDistance();
-        });
+        slider.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetShadowDistance()

@@ -8,10 +8,13 @@ using UnityEngine.UI;
 public class FullscreenSettings : MonoBehaviour 
 {
     private Toggle toggle;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<bool> onValueChangedAction;
 
     private void Awake()
     {
         toggle = GetComponent<Toggle>();
+        onValueChangedAction = delegate { SetFullscreen(); };
         // Read once in Awake, before OnEnable adds the listener, so this sync never calls
         // SetResolution.
         toggle.isOn = Screen.fullScreen;
@@ -19,18 +22,12 @@ public class FullscreenSettings : MonoBehaviour
 
     private void OnEnable()
     {
-        toggle.onValueChanged.AddListener(delegate
-        {
-            SetFullscreen();
-        });
+        toggle.onValueChanged.AddListener(onValueChangedAction);
     }
 
     private void OnDisable()
     {
-        toggle.onValueChanged.RemoveListener(delegate
-        {
-            SetFullscreen();
-        });
+        toggle.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetFullscreen()

@@ -5,10 +5,13 @@ using UnityEngine.UI;
 public class MotionBlurSetting : MonoBehaviour
 {
     private Toggle toggle;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<bool> onValueChangedAction;
 
     private void Awake()
     {
         toggle = GetComponent<Toggle>();
+        onValueChangedAction = delegate { SetMotionBlur(); };
     }
 
     /// <summary>
@@ -18,18 +21,12 @@ public class MotionBlurSetting : MonoBehaviour
     private void OnEnable()
     {
         toggle.isOn = SettingsManager.Singleton.GetMotionBlur();
-        toggle.onValueChanged.AddListener(delegate
-        {
-            SetMotionBlur();
-        });
+        toggle.onValueChanged.AddListener(onValueChangedAction);
     }
 
     private void OnDisable()
     {
-        toggle.onValueChanged.RemoveListener(delegate
-        {
-            SetMotionBlur();
-        });
+        toggle.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetMotionBlur()

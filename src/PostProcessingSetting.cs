@@ -5,10 +5,13 @@ using UnityEngine.UI;
 public class PostProcessingSetting : MonoBehaviour 
 {
     private Toggle toggle;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<bool> onValueChangedAction;
 
     private void Awake()
     {
         toggle = GetComponent<Toggle>();
+        onValueChangedAction = delegate { SetPostProcessing(); };
     }
 
     /// <summary>
@@ -17,20 +20,14 @@ public class PostProcessingSetting : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        toggle.onValueChanged.AddListener(delegate
-        {
-            SetPostProcessing();
-        });
+        toggle.onValueChanged.AddListener(onValueChangedAction);
 
         toggle.isOn = SettingsManager.Singleton.GetPostProcessing();
     }
 
     private void OnDisable()
     {
-        toggle.onValueChanged.RemoveListener(delegate
-        {
-            SetPostProcessing();
-        });
+        toggle.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetPostProcessing()

@@ -9,28 +9,25 @@ using UnityEngine.UI;
 public class ResolutionSetting : MonoBehaviour 
 {
     private Dropdown dropMenu;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<int> onValueChangedAction;
     private Resolution[] availableResolutions;
     int currentValue = 0;
 
     private void OnEnable()
     {
-        dropMenu.onValueChanged.AddListener(delegate
-        {
-            SetNewResolution();
-        });
+        dropMenu.onValueChanged.AddListener(onValueChangedAction);
     }
 
     private void OnDisable()
     {
-        dropMenu.onValueChanged.RemoveListener(delegate
-        {
-            SetNewResolution();
-        });
+        dropMenu.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void Awake()
     {
         dropMenu = GetComponent<Dropdown>();
+        onValueChangedAction = delegate { SetNewResolution(); };
         availableResolutions = Screen.resolutions;
         List<Dropdown.OptionData> resolutionList = new List<Dropdown.OptionData>();
 

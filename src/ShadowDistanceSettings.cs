@@ -7,18 +7,18 @@ using UnityEngine.UI;
 public class ShadowDistanceSettings : MonoBehaviour
 {
     private Slider slider;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<float> onValueChangedAction;
 
     private void Awake()
     {
         slider = GetComponent<Slider>();
+        onValueChangedAction = delegate { SetShadowDistance(); };
     }
 
     private void OnEnable()
     {
-        slider.onValueChanged.AddListener(delegate
-        {
-            SetShadowDistance();
-        });
+        slider.onValueChanged.AddListener(onValueChangedAction);
 
         // 150 shows as 0.75; since the listener is already added, a changed slider writes the
         // distance straight back.
@@ -27,10 +27,7 @@ public class ShadowDistanceSettings : MonoBehaviour
 
     private void OnDisable()
     {
-        slider.onValueChanged.RemoveListener(delegate
-        {
-            SetShadowDistance();
-        });
+        slider.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetShadowDistance()

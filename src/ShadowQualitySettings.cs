@@ -7,18 +7,18 @@ using UnityEngine.UI;
 public class ShadowQualitySettings : MonoBehaviour
 {
     private Dropdown dropMenu;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<int> onValueChangedAction;
 
     private void Awake()
     {
         dropMenu = GetComponent<Dropdown>();
+        onValueChangedAction = delegate { SetShadowQuality(); };
     }
 
     private void OnEnable()
     {
-        dropMenu.onValueChanged.AddListener(delegate
-        {
-            SetShadowQuality();
-        });
+        dropMenu.onValueChanged.AddListener(onValueChangedAction);
 
         // Each case sets the dropdown to the enum's integer value; any other value leaves the
         // dropdown untouched.
@@ -41,10 +41,7 @@ public class ShadowQualitySettings : MonoBehaviour
 
     private void OnDisable()
     {
-        dropMenu.onValueChanged.RemoveListener(delegate
-        {
-            SetShadowQuality();
-        });
+        dropMenu.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     private void SetShadowQuality()

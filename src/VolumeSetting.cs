@@ -9,6 +9,8 @@ public class VolumeSetting : MonoBehaviour
 {
     public Channel channel;
     private Slider slider;
+    // Kept so that RemoveListener gets the delegate that was added.
+    private UnityEngine.Events.UnityAction<float> onValueChangedAction;
 
     public enum Channel
     {
@@ -18,6 +20,7 @@ public class VolumeSetting : MonoBehaviour
     private void Awake()
     {
         slider = GetComponent<Slider>();
+        onValueChangedAction = delegate { SetVolume(); };
     }
 
     /// <summary>
@@ -26,10 +29,7 @@ public class VolumeSetting : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        slider.onValueChanged.AddListener(delegate
-        {
-            SetVolume();
-        });
+        slider.onValueChanged.AddListener(onValueChangedAction);
 
         switch (channel) {
             case Channel.Master:
@@ -53,10 +53,7 @@ public class VolumeSetting : MonoBehaviour
 
     private void OnDisable()
     {
-        slider.onValueChanged.RemoveListener(delegate
-        {
-            SetVolume();
-        });
+        slider.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
     /// <summary>

@@ -79,6 +79,13 @@ public class SettingsTests : IDisposable
         return value;
     }
 
+    /// <summary>The listeners on a control's onValueChanged, as the stand-in's event lists them.</summary>
+    static int Listeners(Selectable control)
+    {
+        object changed = control.GetType().GetProperty("onValueChanged").GetValue(control);
+        return ((System.Collections.ICollection)changed.GetType().GetField("calls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(changed)).Count;
+    }
+
     [Fact]
     public void APageSwitchShowsThatPageAlone_AndMenuBackStepsBackToTheOverlay()
     {
@@ -93,6 +100,16 @@ public class SettingsTests : IDisposable
             Assert.NotEqual("Overview", Page);
             Scene.Run("press MenuBack");
             Assert.Equal("Overview", Page);
+        }
+        // Opened again, each control of a page still holds the one listener of its setting.
+        foreach (string page in new[] { "Video", "Gameplay", "Audio" })
+        {
+            Scene.Run("select " + page, "press Submit");
+            Selectable[] controls = Engine.AllGameObjects().First(g => g.name == Page && g.activeInHierarchy)
+                .GetComponentsInChildren<Selectable>().Where(c => !(c is Button)).ToArray();
+            Assert.NotEmpty(controls);
+            Assert.All(controls, c => Assert.Equal(1, Listeners(c)));
+            Scene.Run("press MenuBack");
         }
         Scene.Run("press MenuBack");
         Assert.Equal("none", Page);
