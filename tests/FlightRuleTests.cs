@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the flight jobs rest on: combo, multiplier, progression, reward and guards.</summary>
+/// <summary>The rules that flight rests on: combo, multiplier, progression, reward and guards.</summary>
 public class FlightRuleTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-12: the flight scene of the host, driven by the typed commands.</summary>
+/// <summary>The flight scene of the host, driven by the typed commands.</summary>
 public class FlightTests
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13-17: maps gallery, save slots, save file, progression and highscore displays; then their rules.</summary>
+/// <summary>Maps gallery, save slots, save file, progression and highscore displays; then their rules.</summary>
 public class MapsTests
 {
     static HorizontalScrollMenu Scroller { get { return UnityEngine.Object.FindObjectOfType<HorizontalScrollMenu>(); } }

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>Jobs 20-22 (menus and UI helpers, joystick switch, visual effects) through the host's scene, then their rules.</summary>
+/// <summary>Menus and UI helpers, joystick switch and visual effects through the host's scene, then their rules.</summary>
 public class MenuTests
 {
     static GameObject Selected { get { return EventSystem.current.currentSelectedGameObject; } }

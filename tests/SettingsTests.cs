@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 18: the settings screens of the host's scene, and the rules of the setting components.</summary>
+/// <summary>The settings screens of the host's scene, and the rules of the setting components.</summary>
 public class SettingsTests : IDisposable
 {
     // Static state that the settings change, restored after each test.

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 19 (and job 17 online): Steam behind SteamManager.Initialized, on the stand-in client that only these tests mark running.</summary>
+/// <summary>Steam (and the online highscore displays) behind SteamManager.Initialized, on the stand-in client that only these tests mark running.</summary>
 public class SteamTests
 {
     /// <summary>Marks the stand-in client running for the test; Dispose turns it off for the others.</summary>
