@@ -14,7 +14,7 @@ public class BrightnessSetting : MonoBehaviour
     private void Awake()
     {
         slider = GetComponent<Slider>();
-        onValueChangedAction = delegate { SetShadowDistance(); };
+        onValueChangedAction = delegate { SetBrightness(); };
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public class BrightnessSetting : MonoBehaviour
         slider.onValueChanged.RemoveListener(onValueChangedAction);
     }
 
-    private void SetShadowDistance()
+    private void SetBrightness()
     {
         SettingsManager.Singleton.SetBrightness(slider.value);
     }
