@@ -64,7 +64,7 @@ public class PlayerProximeter : MonoBehaviour
     private void BoxCastAroundPlayer()
     {
         // The angle between the rays that make up the circle that makes up the sphere of the proximity detection
-        float spaceBetweenCastings = 360.0f / (float)castResolution;
+        float spaceBetweenCastings = 360.0f / castResolution;
 
         // The up vector of the head
         var rayDirection = boxCastParameter.referenceTransform.up; // Make one up vector

@@ -125,14 +125,14 @@ public class ScoreManager : MonoBehaviour
     {
         // E.g. final score 1000 with multiplier 1.5 and bonus 200 gives 1700; a multiplier of 0
         // discards the score and returns only the bonus.
-        return (int)((float)finalScore * onRunCompleteRewardMultiplyer + onRunCompleteRewardBonus);
+        return (int)(finalScore * onRunCompleteRewardMultiplyer + onRunCompleteRewardBonus);
     }
 
 
     public int ApplyMultiplyer(int currentComboScore)
     {
         // Result is truncated toward zero.
-        return (int)((float)currentComboScore * currentMultiplayer);
+        return (int)(currentComboScore * currentMultiplayer);
     }
 
     public void IncreasePraisMultiplyer(int amount)

@@ -31,7 +31,7 @@ public static class StringToSeed
             foreach (byte bits in bit)
             {
                 i++;
-                stream += (int)bits;
+                stream += bits;
                 if (i > 2)
                 {
                     i = 0;
