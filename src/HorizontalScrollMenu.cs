@@ -165,17 +165,17 @@ public class HorizontalScrollMenu : MonoBehaviour
         if(elementCount % 2 == 1)
         {
             int start = -(elementCount / 2);
-            int result2 = start + index;
-            result = new Vector2(-spacing * (result2), 0);
+            int indexAdjusted = start + index;
+            result = new Vector2(-spacing * (indexAdjusted), 0);
         }
         else
         {
             int start = -(elementCount / 2);
-            int result2 = start + index;
+            int indexAdjusted = start + index;
 
             // Even count, 4 slots at spacing 100: start is -2, so index 0 gives 150, index 1 gives
             // 50 and index 3 gives -150, centred between the middle pair.
-            result = new Vector2(-spacing * (result2 + 1) + (spacing / 2), 0);
+            result = new Vector2(-spacing * (indexAdjusted + 1) + (spacing / 2), 0);
         }
         return result;
     }

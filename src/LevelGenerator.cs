@@ -211,8 +211,8 @@ public class LevelGenerator : MonoBehaviour
 
         // This draw sits between the preset pick and the terrain pick, so removing it shifts every
         // later random result.
-        bool type = (UnityEngine.Random.value > 0.5f) ? true : false;
-        ColorGenerator.currentColorScheme = ColorGenerator.GenerateNewColorScheme(currentColorPreset.keyColorConstraints, type);
+        bool complimentary = (UnityEngine.Random.value > 0.5f) ? true : false;
+        ColorGenerator.currentColorScheme = ColorGenerator.GenerateNewColorScheme(currentColorPreset.keyColorConstraints, complimentary);
         WorldManager.currentWorld.ColorScheme = ColorGenerator.currentColorScheme;
         WorldManager.currentWorld.FogSettings = ColorGenerator.GenerateFogSettings(currentColorPreset.fogConstraints);
 

@@ -1,9 +1,8 @@
-using System.Collections.Generic
-;
+using System.Collections.Generic;
 /// <summary>
 /// The front of the list is the top; Push drops the oldest entry once Count exceeds MaxSize.
 /// </summary>
-public class LimitedSizeStack<Vector3> : LinkedList<Vector3>
+public class LimitedSizeStack<T> : LinkedList<T>
 {
     private readonly int MaxSize;
 
@@ -12,9 +11,9 @@ public class LimitedSizeStack<Vector3> : LinkedList<Vector3>
         MaxSize = maxSize;
     }
 
-    public new void Push(Vector3 newPosition)
+    public new void Push(T item)
     {
-        AddFirst(newPosition);
+        AddFirst(item);
         if (Count > MaxSize)
         {
             RemoveLast();
@@ -24,16 +23,15 @@ public class LimitedSizeStack<Vector3> : LinkedList<Vector3>
     /// <summary>
     /// Pop and Peek need a non-empty list: on an empty one, First is null.
     /// </summary>
-    public Vector3 Pop()
+    public T Pop()
     {
-        Vector3 veryFirst = First.Value;
+        T veryFirst = First.Value;
         RemoveFirst();
         return veryFirst;
     }
 
-    public Vector3 Peek()
+    public T Peek()
     {
-        Vector3 veryFirst = First.Value;
-        return veryFirst;
+        return First.Value;
     }
 }

@@ -128,12 +128,12 @@ public class PlayerProximeter : MonoBehaviour
                 // Closeness is 1 at the origin and 0 at castLength. E.g. castLength 8 and a hit at
                 // 2 gives 0.75, adding 0.75/16 ≈ 0.047 to proximityAmount. That total reaches 1
                 // only if all 16 boxes touch at the origin.
-                float distance = Mathf.InverseLerp(boxCastParameter.castLength, 0, hitInfo.distance);
+                float closeness = Mathf.InverseLerp(boxCastParameter.castLength, 0, hitInfo.distance);
 
-                updateTheNearestDistance(distance);
+                updateTheNearestDistance(closeness);
 
                 
-                proximityAmount += proxPotentialPerObst * distance;
+                proximityAmount += proxPotentialPerObst * closeness;
             }
         }
 
@@ -144,7 +144,7 @@ public class PlayerProximeter : MonoBehaviour
 
         var rayVectors = calculateAllVectorsFromListOfHitInfo(hitInformationList, boxCastParameter.referenceTransform.position);
 
-        proximityDirectionalVector = calculateAverageFromListOfVectors(rayVectors); // piped hit information trough two methods to reduce int o one averaged vector.             
+        proximityDirectionalVector = calculateSumFromListOfVectors(rayVectors); // piped hit information trough two methods to reduce int o one summed vector.             
         Debug.DrawLine(boxCastParameter.referenceTransform.position, boxCastParameter.referenceTransform.position + proximityDirectionalVector * 5f, Color.green);
     }
 
@@ -180,7 +180,7 @@ public class PlayerProximeter : MonoBehaviour
     }
 
 
-    Vector3 calculateAverageFromListOfVectors(List<Vector3> listOfVectors)
+    Vector3 calculateSumFromListOfVectors(List<Vector3> listOfVectors)
     {
         // Returns the sum, so its length grows with the number of hits and their distance, and it
         // is zero when nothing was hit.

@@ -216,12 +216,12 @@ public class SteamIntegration : MonoBehaviour
         OnComboLeaderboardScoresDownloadedCallResult.Set(handle);
     }
 
-    public void SubmitCombo(int newHighscore)
+    public void SubmitCombo(int newCombo)
     {
         if (!SteamManager.Initialized) { return; }
 
         // KeepBest keeps the server's higher combo; a lower upload changes nothing.
-        SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(comboLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, newHighscore, null, 0);
+        SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(comboLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, newCombo, null, 0);
         OnComboLeaderboardScoreUploadedCallResult.Set(handle);
     }
 

@@ -88,12 +88,12 @@ public class World
             }
             set
             {
-                var osef = new FogSettingsSRL();
-                osef.fogColor = new ColorSRL(value.fogColor.r, value.fogColor.g, value.fogColor.b, value.fogColor.a);
-                osef.fogIntensity = value.fogIntensity;
-                osef.fogOpacity = value.fogOpacity;
-                osef.fogDistance = value.fogDistance;
-                this.fogSettings = osef;
+                var serializedFog = new FogSettingsSRL();
+                serializedFog.fogColor = new ColorSRL(value.fogColor.r, value.fogColor.g, value.fogColor.b, value.fogColor.a);
+                serializedFog.fogIntensity = value.fogIntensity;
+                serializedFog.fogOpacity = value.fogOpacity;
+                serializedFog.fogDistance = value.fogDistance;
+                this.fogSettings = serializedFog;
             }
         }
 

@@ -79,12 +79,11 @@ public class WorldScroller : MonoBehaviour
         myWatch.Reset();
         myWatch.Start();
 
-        // Despite the variable name this reads the horizontal menu axis; raw input is compared
-        // against inputCutoff so small stick drift is ignored.
-        float verticalInput = Input.GetAxisRaw("MenuHorizontal");
+        // Raw input of the horizontal menu axis is compared against inputCutoff so small stick drift is ignored.
+        float horizontalInput = Input.GetAxisRaw("MenuHorizontal");
         // No swiping while the focused slot is taking seed input, and each direction has its own
         // cooldown flag.
-        if (!content[focus].enteringSeed && verticalInput < -inputCutoff && !cdLeft)
+        if (!content[focus].enteringSeed && horizontalInput < -inputCutoff && !cdLeft)
         {
             StartCoroutine(SwipeLeft());
             AudioManager_02.Singleton.PlayOneShot(AudioManager_02.Singleton.uILibrary.gallerySlide, 1f, UnityEngine.Random.Range(0.9f,1.1f));
@@ -92,7 +91,7 @@ public class WorldScroller : MonoBehaviour
             // target here uses the new focus.
             UpdateScrolling();
         }
-        else if (!content[focus].enteringSeed && verticalInput > inputCutoff && !cdRight)
+        else if (!content[focus].enteringSeed && horizontalInput > inputCutoff && !cdRight)
         {
             StartCoroutine(SwipeRight());
             AudioManager_02.Singleton.PlayOneShot(AudioManager_02.Singleton.uILibrary.gallerySlide, 1f, UnityEngine.Random.Range(0.8f, 1.2f));
