@@ -557,8 +557,8 @@ public static class ColorGenerator
         }
         newColor = Color.HSVToRGB(hue, saturation, value);
 
-        var prtc_fog_main = PlayerParticles.Singleton.playerSnowParticles.main;
-        prtc_fog_main.startColor = newColor;
+        var prtc_snow_main = PlayerParticles.Singleton.playerSnowParticles.main;
+        prtc_snow_main.startColor = newColor;
 
 
     }
@@ -584,9 +584,7 @@ public static class ColorGenerator
     /// </summary>
     public static RenderTexture ColorizeTexture(Texture2D originalTexture, bool isTopTexture)
     {
-        Texture2D sourceTexture = originalTexture;
-
-        RenderTexture rTex = new RenderTexture(sourceTexture.width, sourceTexture.height, 16);
+        RenderTexture rTex = new RenderTexture(originalTexture.width, originalTexture.height, 16);
 
         float tintStrength = 0;
 
@@ -608,7 +606,7 @@ public static class ColorGenerator
         // Top and side textures use separate tint strengths taken from the obstacle material.
         render_displace.SetFloat("_TintStrength", tintStrength);
 
-        Graphics.Blit(sourceTexture, rTex, render_displace);
+        Graphics.Blit(originalTexture, rTex, render_displace);
 
         rTex.wrapMode = TextureWrapMode.Repeat;
 
@@ -672,8 +670,7 @@ public static class ColorGenerator
         float value;
 
         Color.RGBToHSV(color, out hue, out saturation, out value);
-        Vector3 returnValue = new Vector3(hue, saturation, value);
-        return returnValue;
+        return new Vector3(hue, saturation, value);
     }
 
     private static void PrintKeyColorsHSV(List<Color> keyColorList)

@@ -480,7 +480,7 @@ public class LocalGameManager : MonoBehaviour
             Destroy(player);
         }
 
-        player = Instantiate(playerPrefab, playerSpawnPosition.transform.position, playerSpawnPosition.transform.rotation) as GameObject;
+        player = Instantiate(playerPrefab, playerSpawnPosition.transform.position, playerSpawnPosition.transform.rotation);
         PlayerParticles.Singleton.StartParticles();
         ColorGenerator.ColorizePlayer();
 

@@ -76,8 +76,7 @@ public class Settings : MonoBehaviour
         switch (currentSettings.name)
         {
             case "Ambient Light":
-                float ambientLight = actualValues.ambientLight;
-                if (ambientLight != currentSettings.currentValue)
+                if (actualValues.ambientLight != currentSettings.currentValue)
                 {
                     actualValues.ambientLight = currentSettings.currentValue;
                 }

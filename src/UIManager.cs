@@ -554,7 +554,7 @@ public class UIManager : MonoBehaviour
         // than the one before: with firstDelay 0.2 and delayBetweenPraises 0.5 they get 0.2, 0.7
         // and 1.2.
         float calculatedDelay = firstDelay;
-        // Praises are checked every frame while Moving. A praise whose object is still a child of
+        // Praises are checked every frame while Flying. A praise whose object is still a child of
         // this object is not spawned again and pays no second bonus, because the call paths look
         // up its name first.
         if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
@@ -1252,13 +1252,10 @@ public class UIManager : MonoBehaviour
     /// <returns></returns>
     private Vector2 CalculateComboTextPositonBasedOnPlyerPos(Vector2 playerScreenPos, Vector2 offset)
     {
-        Vector2 comboTextScreenPos;
-
         // The offset is a fraction of the camera's pixel size: (0.05, 0.1) on a 1920x1080 camera
         // gives (96, 108) pixels.
         Vector2 offsetInPixels = new Vector2(CameraManager.singelton.mainCamera.mainCameraReference.pixelWidth * offset.x, CameraManager.singelton.mainCamera.mainCameraReference.pixelHeight * offset.y);
-        comboTextScreenPos = playerScreenPos + offsetInPixels;
-        return comboTextScreenPos;
+        return playerScreenPos + offsetInPixels;
     }
 
     private void PositionTextOnScreen(Text textRef, Vector2 position)
@@ -1309,7 +1306,7 @@ public class UIManager : MonoBehaviour
     #region Coroutins
     /// <summary>
     /// This is a screen-space text fly without sideways displacement, paused outside Completed and
-    /// Moving.
+    /// Flying.
     /// </summary>
     public IEnumerator spawnText(string whatToWrite,
                                  float transitionDuration,
@@ -1363,7 +1360,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            // The timer advances only while Completed or Moving, so every other state freezes the
+            // The timer advances only while Completed or Flying, so every other state freezes the
             // animation.
             if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {
@@ -1728,7 +1725,7 @@ public class UIManager : MonoBehaviour
             float checkingFrequency = transitionDely / 4;
 
             // The counter grows by a quarter of the delay per check, and only while the state is
-            // Completed or Moving, so any other state holds the delay. With a delay of 1.0 the
+            // Completed or Flying, so any other state holds the delay. With a delay of 1.0 the
             // counter reaches exactly 1.0 after four steps and passes the <= test once more, so
             // the loop exits after a fifth wait of about 1.25 seconds. A negative delay skips the
             // loop.
@@ -2194,7 +2191,7 @@ public class UIManager : MonoBehaviour
 
         while (!transitionIsFinished)
         {
-            // The timer advances only while Completed or Moving, so other states hold the color
+            // The timer advances only while Completed or Flying, so other states hold the color
             // change.
             if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Completed || LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Flying)
             {

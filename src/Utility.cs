@@ -150,7 +150,7 @@ public static class Utility
             outputValue = 0f;
         }
 
-        return (outputValue = Mathf.Clamp01(outputValue));
+        return Mathf.Clamp01(outputValue);
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ public static class Utility
             outputValue = 0f;
         }
 
-        return (outputValue = referenceToAnimationCurve.Evaluate(outputValue));
+        return referenceToAnimationCurve.Evaluate(outputValue);
     }
 
 
