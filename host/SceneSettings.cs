@@ -119,10 +119,7 @@ public static partial class FlightScene
         foreach (string item in items) options.Add(new Dropdown.OptionData { text = item });
         dropdown.GetComponent<Dropdown>().options = options;
     }
-}
 
-public static partial class FlightScene
-{
     /// <summary>The typed command `set VALUE`: a user's change of the selected Toggle (true/false), Slider (number) or Dropdown (item index).</summary>
     public static string SetSelected(string value)
     {

@@ -89,8 +89,7 @@ public static partial class FlightScene
 
     static void BuildUI()
     {
-        GameObject game = root.Find("LocalGameManager").gameObject;
-        LocalGameManager manager = game.GetComponent<LocalGameManager>();
+        LocalGameManager manager = root.Find("LocalGameManager").GetComponent<LocalGameManager>();
 
         // ---- EventSystem first: the menu selects its first button when it is enabled ----
         GameObject events = Obj("EventSystem", root, typeof(EventSystem), typeof(StandaloneInputModule), typeof(InputManager));
