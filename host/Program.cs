@@ -51,8 +51,8 @@ public static class Program
                 Frames(int.Parse(arg, CultureInfo.InvariantCulture));
                 return null;
             case "axis":
-                string[] a = arg.Split(' ');
-                Input.SetAxis(a[0], float.Parse(a[1], CultureInfo.InvariantCulture));
+                string[] axisAndValue = arg.Split(' ');
+                Input.SetAxis(axisAndValue[0], float.Parse(axisAndValue[1], CultureInfo.InvariantCulture));
                 return null;
             case "press":
                 Input.Press(arg);

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 
 public static class GlobalGameManager
 {
-    const string SAVE_PATH = ("/saveGame.gd");
+    const string SAVE_PATH = "/saveGame.gd";
     const int FLIGHT_SCENE = 0;
 
     public static SaveGame currentSaveGame;

@@ -11,7 +11,7 @@ public class LimitedSizeStack<T> : LinkedList<T>
         MaxSize = maxSize;
     }
 
-    public new void Push(T item)
+    public void Push(T item)
     {
         AddFirst(item);
         if (Count > MaxSize)
