@@ -1862,9 +1862,9 @@ public class UIManager : MonoBehaviour
 
         bool transitionIsFinished = false;
 
-        GameObject newTextGameObject = Instantiate(imagePrefab, transform.gameObject.transform, false);
-        newTextGameObject.name = nameOfTheImage;
-        Image imageRef = newTextGameObject.GetComponent<Image>();
+        GameObject newImageGameObject = Instantiate(imagePrefab, transform.gameObject.transform, false);
+        newImageGameObject.name = nameOfTheImage;
+        Image imageRef = newImageGameObject.GetComponent<Image>();
 
 
         if (transitionDely != 0)
@@ -1881,7 +1881,7 @@ public class UIManager : MonoBehaviour
 
                 if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Dead)
                 {
-                    Destroy(newTextGameObject);
+                    Destroy(newImageGameObject);
                     yield break;
                 }
 
@@ -1901,7 +1901,7 @@ public class UIManager : MonoBehaviour
         Vector2 beginingBasedOnPlayerPosFinal = new Vector2(beginingBasedOnPlayerPos.x * CameraManager.singelton.mainCamera.mainCameraReference.pixelWidth,  0.5f * CameraManager.singelton.mainCamera.mainCameraReference.pixelHeight);
 
         // The image is placed relative to the combo text, not directly relative to the player.
-        newTextGameObject.transform.position = new Vector2(this.scoreThisComboUI.rectTransform.position.x, scoreThisComboUI.rectTransform.position.y) + beginingBasedOnPlayerPosFinal;
+        newImageGameObject.transform.position = new Vector2(this.scoreThisComboUI.rectTransform.position.x, scoreThisComboUI.rectTransform.position.y) + beginingBasedOnPlayerPosFinal;
 
         
 
@@ -1987,13 +1987,13 @@ public class UIManager : MonoBehaviour
             yield return null;
         }
 
-        Destroy(newTextGameObject);
+        Destroy(newImageGameObject);
 
 
         if (showPermanentMultiplyer)
         {
             // Destroy is deferred to the end of the frame, so the name can still be read here.
-            if (isMultiplyer(newTextGameObject.name))
+            if (isMultiplyer(newImageGameObject.name))
             {
                 multiplyerUIImageBase.SetMultiplyer((int)ScoreManager.Singleton.currentMultiplayer);
             }
@@ -2030,9 +2030,9 @@ public class UIManager : MonoBehaviour
 
         bool transitionIsFinished = false;
 
-        GameObject newTextGameObject = Instantiate(imagePrefab, transform.gameObject.transform, false);
-        newTextGameObject.name = nameOfTheImage;
-        Image imageRef =  newTextGameObject.GetComponent<Image>();
+        GameObject newImageGameObject = Instantiate(imagePrefab, transform.gameObject.transform, false);
+        newImageGameObject.name = nameOfTheImage;
+        Image imageRef =  newImageGameObject.GetComponent<Image>();
 
 
         // The image is created before the delay and shows at the prefab's own position and color
@@ -2051,7 +2051,7 @@ public class UIManager : MonoBehaviour
 
                 if (LocalGameManager.Singleton.playerState == LocalGameManager.PlayerState.Dead)
                 {
-                    Destroy(newTextGameObject);
+                    Destroy(newImageGameObject);
                     yield break;
                 }
 
@@ -2159,12 +2159,12 @@ public class UIManager : MonoBehaviour
             yield return null;
         }
 
-        Destroy(newTextGameObject);
+        Destroy(newImageGameObject);
 
 
         if(showPermanentMultiplyer)
         {
-            if(isMultiplyer(newTextGameObject.name))
+            if(isMultiplyer(newImageGameObject.name))
             {
                 multiplyerUIImageBase.SetMultiplyer((int)ScoreManager.Singleton.currentMultiplayer);
             }
