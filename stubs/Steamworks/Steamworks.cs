@@ -41,15 +41,12 @@ namespace Steamworks
     public enum ELeaderboardUploadScoreMethod
     {
         k_ELeaderboardUploadScoreMethodKeepBest = 1,
-        k_ELeaderboardUploadScoreMethodForceUpdate = 2,
     }
 
     public struct LeaderboardEntry_t
     {
-        public CSteamID m_steamIDUser;
         public int m_nGlobalRank;
         public int m_nScore;
-        public int m_cDetails;
     }
 
     public struct LeaderboardFindResult_t
@@ -60,19 +57,11 @@ namespace Steamworks
 
     public struct LeaderboardScoresDownloaded_t
     {
-        public SteamLeaderboard_t m_hSteamLeaderboard;
         public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries;
-        public int m_cEntryCount;
     }
 
     public struct LeaderboardScoreUploaded_t
     {
-        public byte m_bSuccess;
-        public SteamLeaderboard_t m_hSteamLeaderboard;
-        public int m_nScore;
-        public byte m_bScoreChanged;
-        public int m_nGlobalRankNew;
-        public int m_nGlobalRankPrevious;
     }
 
     internal interface IPendingCallResult { void Complete(ulong call, object result); }
@@ -127,9 +116,9 @@ namespace Steamworks
     // In-memory state of the stand-in client and "server".
     internal static class SteamServerStandIn
     {
-        internal sealed class Entry { public int Score; public int[] Details; }
+        internal sealed class Entry { public int Score; }
         internal sealed class Board { public string Name; public Dictionary<ulong, Entry> Entries = new Dictionary<ulong, Entry>(); }
-        internal sealed class Row { public ulong User; public int Score, Rank; public int[] Details; }
+        internal sealed class Row { public ulong User; public int Score, Rank; }
 
         internal static bool ApiInitialized;
         internal static readonly List<Board> Boards = new List<Board>();
@@ -227,8 +216,6 @@ namespace Steamworks
 
     public static class SteamUserStats
     {
-        private const int MaxDetails = 64;
-
         public static bool RequestCurrentStats() { return SteamServerStandIn.Active; }
 
         public static bool StoreStats() { return SteamServerStandIn.Active; }
@@ -295,27 +282,12 @@ namespace Steamworks
             SteamServerStandIn.Board board = SteamServerStandIn.Find(hSteamLeaderboard);
             if (!SteamServerStandIn.Active || board == null) { return SteamAPICall_t.Invalid; }
             ulong user = SteamClientStandIn.User.m_SteamID;
-            int previousRank = SteamServerStandIn.Rank(board, user);
-            board.Entries.TryGetValue(user, out SteamServerStandIn.Entry old);
-            bool replace = old == null
-                || (eLeaderboardUploadScoreMethod == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate
-                    ? nScore != old.Score : nScore > old.Score);
-            if (replace)
+            // KeepBest: a new entry, or a better score, replaces what the board holds.
+            if (!board.Entries.TryGetValue(user, out SteamServerStandIn.Entry old) || nScore > old.Score)
             {
-                int count = pScoreDetails == null ? 0 : Math.Min(Math.Min(cScoreDetailsCount, pScoreDetails.Length), MaxDetails);
-                var details = new int[Math.Max(count, 0)];
-                if (count > 0) { Array.Copy(pScoreDetails, details, count); }
-                board.Entries[user] = new SteamServerStandIn.Entry { Score = nScore, Details = details };
+                board.Entries[user] = new SteamServerStandIn.Entry { Score = nScore };
             }
-            return SteamServerStandIn.Post(new LeaderboardScoreUploaded_t
-            {
-                m_bSuccess = 1,
-                m_hSteamLeaderboard = hSteamLeaderboard,
-                m_nScore = nScore,
-                m_bScoreChanged = (byte)(replace ? 1 : 0),
-                m_nGlobalRankNew = SteamServerStandIn.Rank(board, user),
-                m_nGlobalRankPrevious = previousRank,
-            });
+            return SteamServerStandIn.Post(new LeaderboardScoreUploaded_t());
         }
 
         // The requested users' entries (users without one are left out), best first.
@@ -330,15 +302,13 @@ namespace Steamworks
                 ulong user = prgUsers[i].m_SteamID;
                 if (board.Entries.TryGetValue(user, out SteamServerStandIn.Entry entry) && !rows.Exists(r => r.User == user))
                 {
-                    rows.Add(new SteamServerStandIn.Row { User = user, Score = entry.Score, Rank = SteamServerStandIn.Rank(board, user), Details = entry.Details });
+                    rows.Add(new SteamServerStandIn.Row { User = user, Score = entry.Score, Rank = SteamServerStandIn.Rank(board, user) });
                 }
             }
             rows.Sort((x, y) => x.Rank.CompareTo(y.Rank));
             return SteamServerStandIn.Post(new LeaderboardScoresDownloaded_t
             {
-                m_hSteamLeaderboard = hSteamLeaderboard,
                 m_hSteamLeaderboardEntries = SteamServerStandIn.StoreDownload(rows.ToArray()),
-                m_cEntryCount = rows.Count,
             });
         }
 
@@ -349,14 +319,10 @@ namespace Steamworks
                 || !SteamServerStandIn.Downloads.TryGetValue(hSteamLeaderboardEntries.m_SteamLeaderboardEntries, out var rows)
                 || index < 0 || index >= rows.Length) { return false; }
             SteamServerStandIn.Row row = rows[index];
-            int count = pDetails == null ? 0 : Math.Min(Math.Min(cDetailsMax, pDetails.Length), row.Details.Length);
-            if (count > 0) { Array.Copy(row.Details, pDetails, count); }
             pLeaderboardEntry = new LeaderboardEntry_t
             {
-                m_steamIDUser = new CSteamID(row.User),
                 m_nGlobalRank = row.Rank,
                 m_nScore = row.Score,
-                m_cDetails = row.Details.Length,
             };
             return true;
         }

@@ -66,12 +66,9 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { properties[name] = value; }
         public void SetColor(int id, Color value) { SetColor(Shader.NameOf(id), value); }
         public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
-        public Color GetColor(int id) { return GetColor(Shader.NameOf(id)); }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(Shader.NameOf(id), value); }
         public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public void SetTexture(int id, Texture value) { SetTexture(Shader.NameOf(id), value); }
     }
 
     public enum TextureWrapMode { Repeat, Clamp }
@@ -84,13 +81,11 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        /// <summary>The material the last Blit drew with, kept as a copy: what the texture now shows.</summary>
-        public Material source;
     }
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { dest.source = new Material(mat); }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public class Renderer : Component

@@ -48,7 +48,6 @@ namespace UnityEngine
             string where = e.StackTrace?.Split('\n')[0].Trim();
             if (reported.Add(e.GetType() + where)) Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + where);
         }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
