@@ -79,7 +79,8 @@ public class WorldScroller : MonoBehaviour
         myWatch.Reset();
         myWatch.Start();
 
-        // Raw input of the horizontal menu axis is compared against inputCutoff so small stick drift is ignored.
+        // Raw input of the horizontal menu axis is compared against inputCutoff so small stick
+        // drift is ignored.
         float horizontalInput = Input.GetAxisRaw("MenuHorizontal");
         // No swiping while the focused slot is taking seed input, and each direction has its own
         // cooldown flag.
